@@ -1,7 +1,6 @@
 using System.Reflection;
 using log4net;
 using log4net.Config;
-using lib.common;
 
 namespace lib.span
 {
@@ -22,6 +21,7 @@ namespace lib.span
         /// <param name="iText">text</param>
         public static void WriteDebug(string iText)
         {
+            log.Debug(iText);
         }
 
         /// <summary>
@@ -30,6 +30,7 @@ namespace lib.span
         /// <param name="iText">text</param>
         public static void WriteInfo(string iText)
         {
+            log.Info(iText);
         }
 
         /// <summary>
@@ -38,6 +39,7 @@ namespace lib.span
         /// <param name="iText">text</param>
         public static void WriteError(string iText)
         {
+            log.Error(iText);
         }
 
         /// <summary>
@@ -46,6 +48,8 @@ namespace lib.span
         /// <param name="iText">text</param>
         public static void ConsoleDebug(string iText)
         {
+            WriteDebug(iText);
+            SDLConsoleLog.OnLogRaised(new LogRaisedEventArgs { Text = iText });
         }
 
         /// <summary>
@@ -53,6 +57,8 @@ namespace lib.span
         /// </summary>
         public static void ConsoleInfo(string iText)
         {
+            WriteInfo(iText);
+            SDLConsoleLog.OnLogRaised(new LogRaisedEventArgs { Text = iText });
         }
 
         /// <summary>
@@ -60,14 +66,16 @@ namespace lib.span
         /// </summary>
         public static void ConsoleError(string iText)
         {
+            WriteError(iText);
+            SDLConsoleLog.OnLogRaised(new LogRaisedEventArgs { Text = iText });
         }
 
         /// <summary>
-        /// Like the other Write and Console methods, this body is empty, so callers can use it
-        /// freely but nothing is written anywhere.
+        /// Output a log event as info text to file
         /// </summary>
         public static void WriteLogEvent(string iText)
         {
+            log.Info(iText);
         }
     }
 }

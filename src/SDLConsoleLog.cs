@@ -13,11 +13,13 @@ namespace lib.span
         /// </summary>
         public static event EventHandler LogRaised;
         /// <summary>
-        /// Currently does nothing, so LogRaised is never raised from here and subscribers receive
-        /// no calls.
+        /// Raises LogRaised with e; the class is static, so the sender is null.
         /// </summary>
         public static void OnLogRaised(EventArgs e)
         {
+            EventHandler l_Handler = LogRaised;
+            if (l_Handler != null)
+                l_Handler(null, e);
         }
     }
     /// <summary>

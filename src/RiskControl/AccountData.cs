@@ -8,10 +8,11 @@ namespace lib.span.RiskControl {
         public int InterCommodSprdCrMethod;
 
         /// <summary>
-        /// Neither argument is stored in the shown body, so the fields keep their defaults.
+        /// The margin method is the credit method as a number; 0 when it is not one.
         /// </summary>
         public AccountData(string iAccountNo, string iMarginMethod) {
-
+            AccountNo = iAccountNo;
+            int.TryParse(iMarginMethod, out InterCommodSprdCrMethod);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using log4net;
 
 using lib.span.SpanInfo;
-using lib.seed_db_util;
 
 namespace lib.span.RiskControl {
     /// <summary>

@@ -37,24 +37,35 @@ namespace lib.span.RiskControl {
         }
 
         public decimal getMaintenanceMargin() {
-            return 0;
+            return MaintMarginBaseCcy;
         }
 
         public decimal getInitialMargin() {
-            return 0;
+            return InitlMarginBaseCcy;
         }
 
         public decimal getCommodityRisk(string a_exchange, string a_combined_commodity) {
+            if (MarginDetail != null)
+                foreach (CombinedCommodityContainer l_Container in MarginDetail)
+                    if (l_Container.SpanExchCode == a_exchange && l_Container.SpanCombCommodCode == a_combined_commodity)
+                        return l_Container.InitMargin[l_Container.WorstCaseNo] * l_Container.ccyRate;
             return 0;
         }
 
         /// <summary>
-        /// Writes only the header lines and the account number to the console.
+        /// Writes a line per combined commodity (its worst case, in its currency) and the totals.
         /// </summary>
         public void showAllRisk() {
             Console.Out.WriteLine("------------------------------------------");
             Console.Out.WriteLine("display position for account " + this._accountNo);
-
+            Console.Out.WriteLine("exch cc ccy worst-case scan intra spot inter som nov init");
+            foreach (CombinedCommodityContainer c in MarginDetail ?? new List<CombinedCommodityContainer>()) {
+                int w = c.WorstCaseNo;
+                decimal[] l_Figures = { c.ScanRisk[w], c.IntraCommodSprdChrg[w], c.DeliveryChrg[w], c.InterCommodSprdCredit[w], c.ShortOptionMin[w], c.NetOptionValue[w], c.InitMargin[w] };
+                Console.Out.WriteLine(c.SpanExchCode + " " + c.SpanCombCommodCode + " " + c.SpanCcy + " " + w + " " + string.Join(" ", Array.ConvertAll(l_Figures, d => d.ToString("0.00"))));
+            }
+            Console.Out.WriteLine("initial margin " + MarginBaseCcy + " " + InitlMarginBaseCcy.ToString("0.00")
+                + ", maintenance margin " + MarginBaseCcy + " " + MaintMarginBaseCcy.ToString("0.00"));
             Console.Out.WriteLine("------------------------------------------");
         }
 

@@ -78,6 +78,9 @@ namespace lib.span.RiskControl {
         /// <param name="iOptStyle"></param>
         /// <param name="iWorstCase"></param>
         public void ConstructWorstCasePosition(OptionStyle iOptStyle, int iWorstCase) {
+            // 0: positions only, 1: positions and buy orders, 2: positions and sell orders
+            WorstLong = PosLong + (iWorstCase == 1 ? OdrLong : 0);
+            WorstShort = PosShort + (iWorstCase == 2 ? OdrShort : 0);
         }
     }
 }

@@ -1,5 +1,4 @@
 using lib.span.DataEntity;
-using lib.common.globalutil;
 
 namespace lib.span.SpanInfo
 {
