@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
+using System.Linq;
 
 using log4net;
 
@@ -142,12 +143,10 @@ namespace lib.span.SpanInfo {
         }
 
         private bool BuildRecB(List<RSK_SPAN_RECB> iRecBList) {
+            ILookup<string, ScanRisk> l_Series = this.ScanRiskCache.Values.ToLookup(r => r.Exchange + "-" + r.CommodityCode + "-" + r.ClassType + "-" + r.ContractPeriod);
             foreach (RSK_SPAN_RECB l_Rec in iRecBList) {
                 string l_Class = CmeClassType(l_Rec.ProductType);
-                string l_Period = l_Class == "OPT" ? l_Rec.OptionMonth : l_Rec.FuturesMonth;
-                foreach (ScanRisk r in this.ScanRiskCache.Values) {
-                    if (r.Exchange != l_Rec.ExchAcronym || r.CommodityCode != l_Rec.ProductCode || r.ClassType != l_Class || r.ContractPeriod != l_Period)
-                        continue;
+                foreach (ScanRisk r in l_Series[l_Rec.ExchAcronym + "-" + l_Rec.ProductCode + "-" + l_Class + "-" + (l_Class == "OPT" ? l_Rec.OptionMonth : l_Rec.FuturesMonth)]) {
                     r.PriceScanRange = l_Rec.PriceScanRange;
                     r.DeltaScalingFactor = l_Rec.DeltaScalingFactor > 0 ? l_Rec.DeltaScalingFactor : r.DeltaScalingFactor;
                 }
