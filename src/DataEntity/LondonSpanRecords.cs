@@ -118,10 +118,10 @@ namespace lib.span.DataEntity
     public class SP6_Exchange_Details_Rec20
     {
         public RSK_SPAN_REC20 Rec20;
-        public List<SP6_CombinedContractDlt_30> CombinedContracts = new();
+        public List<SP6_CombinedContractDtls_Rec30> CombinedContracts = new();
     }
 
-    public class SP6_CombinedContractDlt_30
+    public class SP6_CombinedContractDtls_Rec30
     {
         public RSK_SPAN_REC30 Rec30;
         public RSK_SPAN_REC31 Rec31;

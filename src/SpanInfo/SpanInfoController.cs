@@ -61,7 +61,7 @@ namespace lib.span.SpanInfo
         object ctrlLockObj;
 
         SP6_Exchange_Details_Rec20 m_ExchangeDtlsObj;
-        SP6_CombinedContractDlt_30 m_CombinedContractDtlsObj;
+        SP6_CombinedContractDtls_Rec30 m_CombinedContractDtlsObj;
         SP6_ContractDtls_Rec40 m_ContractDtlsObj;
         SP6_ContractExpiryDtls_Rec50 m_ContractExpiryDtlsObj;
 
@@ -306,7 +306,7 @@ namespace lib.span.SpanInfo
                         l_ExchangeList.Add(m_ExchangeDtlsObj);
                         break;
                     case "30":
-                        m_CombinedContractDtlsObj = new SP6_CombinedContractDlt_30 { Rec30 = SpanDataReader.GetRec30(c, l, f) };
+                        m_CombinedContractDtlsObj = new SP6_CombinedContractDtls_Rec30 { Rec30 = SpanDataReader.GetRec30(c, l, f) };
                         l_CcyExponents.TryGetValue(m_CombinedContractDtlsObj.Rec30.MarginCcy, out m_CombinedContractDtlsObj.Rec30.CurrencyExponent);
                         m_ExchangeDtlsObj.CombinedContracts.Add(m_CombinedContractDtlsObj);
                         break;
