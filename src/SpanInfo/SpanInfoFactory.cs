@@ -76,9 +76,9 @@ namespace lib.span.SpanInfo {
         /// <summary>
         /// Builds every cache from one exchange tree of a London file.
         /// </summary>
-        public bool RebuildFactoryCachesSP6(SP6_Exchange_Details_Rec20 l_Rec_20_obj) {
+        public bool RebuildFactoryCachesSP6(SP6_Exchange_Details_Rec20 iRec20Obj) {
             ClearAllCaches();
-            BuildRec20Buddles(l_Rec_20_obj);
+            BuildRec20Bundles(iRec20Obj);
             BuildSpanProductCodeMapCache();
             return true;
         }
@@ -227,9 +227,9 @@ namespace lib.span.SpanInfo {
         }
 
         // money amounts are scaled by the exponent of the margin currency
-        private bool BuildRec20Buddles(SP6_Exchange_Details_Rec20 l_Rec20_buddles) {
-            string l_Exch = l_Rec20_buddles.Rec20.ExchangeCode;
-            foreach (SP6_CombinedContractDtls_Rec30 l_Cc in l_Rec20_buddles.CombinedContracts) {
+        private bool BuildRec20Bundles(SP6_Exchange_Details_Rec20 iRec20Bundles) {
+            string l_Exch = iRec20Bundles.Rec20.ExchangeCode;
+            foreach (SP6_CombinedContractDtls_Rec30 l_Cc in iRec20Bundles.CombinedContracts) {
                 int l_Exp = l_Cc.Rec30.CurrencyExponent;
                 CombinedCommodityData l_Data = new() { ExchangeCode = l_Exch, CombCommodCode = l_Cc.Rec30.CombContractCode, Currency = l_Cc.Rec30.MarginCcy,
                     SOMRate = Scale(l_Cc.Rec30.SOMRate, l_Exp), GroupCode = l_Cc.Rec30.ContractGroup, Tiers = l_Cc.Rec31 == null ? new() : l_Cc.Rec31.Tiers,
