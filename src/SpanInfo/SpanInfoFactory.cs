@@ -37,10 +37,10 @@ namespace lib.span.SpanInfo {
         public SortedDictionary<String, String> SpanProductCodeMapCache;
         public Dictionary<String, OrgMasterData> SpanOrgMastCache;
 
-        public SpanInfoFactory(string iSpanSourceId, string iSpanFactoryName, double iCaccMarginMultiPlier) {
+        public SpanInfoFactory(string iSpanSourceId, string iSpanFactoryName, double iClientMarginMultiplier) {
             this._spanSourceId = iSpanSourceId;
             this._spanFactoryName = iSpanFactoryName;
-            this._clientMarginMultiplier = iCaccMarginMultiPlier;
+            this._clientMarginMultiplier = iClientMarginMultiplier;
         }
 
         /// <summary>
