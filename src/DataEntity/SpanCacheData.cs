@@ -70,7 +70,7 @@ namespace lib.span.DataEntity
         public string CommodityCode;
         public string CombCommodCode;
         public string ClassType;
-        public string OptionStrikePice = "";
+        public string OptionStrikePrice = "";
         public string SpanMappingClassCode;
         public string SourceCcyCode;
         public string SourceCommodCode;
@@ -90,7 +90,7 @@ namespace lib.span.DataEntity
         public void setConversionRate(float iRate) { ConversionRate = iRate; }
         public void setSourceCcyCode(string iCcy) { SourceCcyCode = iCcy; }
         public void setSourceCommodCode(string iCode) { SourceCommodCode = iCode; }
-        public void setOptionStrikePrice(string iStrike) { OptionStrikePice = iStrike; }
+        public void setOptionStrikePrice(string iStrike) { OptionStrikePrice = iStrike; }
         public void setSpanMappingClassCode(string iCode) { SpanMappingClassCode = iCode; }
 
         // the short (0) and long (1) commodities of a spread charge

@@ -351,7 +351,7 @@ namespace lib.span.SpanInfo {
                 String[] l_KeyCombind = l_key.Split('-');
                 // A strike already set is kept, and keys with fewer than four fields leave it
                 // empty.
-                if (l_CmmCache.ClassType == "OPT" && l_CmmCache.OptionStrikePice.Length == 0 && l_KeyCombind.Length >= 4) {
+                if (l_CmmCache.ClassType == "OPT" && l_CmmCache.OptionStrikePrice.Length == 0 && l_KeyCombind.Length >= 4) {
                     l_CmmCache.setOptionStrikePrice(l_KeyCombind[3]);
                 }
 
