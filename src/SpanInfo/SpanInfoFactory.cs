@@ -294,7 +294,6 @@ namespace lib.span.SpanInfo {
         /// </summary>
         private void BuildSpanProductCodeMapCache() {
             String l_key;
-            String l_product_code;
 
             // The keys are copied first because entries are reassigned inside the loop, and the
             // loop reads ahead by index.
@@ -313,7 +312,7 @@ namespace lib.span.SpanInfo {
                     // number, which ends the whole pass.
                     l_CmmCache.setConversionRate(float.Parse(this.CcyRateCache[(String)l_CcyRate[0]].getValue()));
                     l_CmmCache.setSourceCcyCode((String)l_CcyRate[0]);
-                    l_CmmCache.setSourceCommodCode((String)l_CmmCache.CommodityCode);
+                    l_CmmCache.setSourceCommodCode(l_CmmCache.CommodityCode);
                 } else if (l_KeyList.Count > i + 1 && l_CmmCache.ClassType == "FUT" && l_CcyRate.Count > 1) {
                     CommodityData l_CmmCacheNext = this.CommodityCache[l_KeyList[i + 1]];
                     if (l_CcyRate[0].Equals(l_CmmCacheNext.getCommodityCode()) && l_CmmCacheNext.getCcyRate().Count > 0 && this.CcyRateCache.ContainsKey((String)l_CmmCacheNext.getCcyRate()[0])) {
@@ -321,7 +320,7 @@ namespace lib.span.SpanInfo {
                         l_CmmCache.setConversionRate(float.Parse(this.CcyRateCache[(String)l_CmmCacheNext.getCcyRate()[0]].getValue()));
                         // The source commodity code becomes the second currency entry joined to
                         // the next commodity's code, for example "X" and "ABC" give "XABC".
-                        l_CmmCache.setSourceCommodCode(String.Format("{0}{1}", (String)l_CcyRate[1], l_CmmCacheNext.CommodityCode));
+                        l_CmmCache.setSourceCommodCode(String.Format("{0}{1}", l_CcyRate[1], l_CmmCacheNext.CommodityCode));
                         // The borrowed neighbour is skipped, so it gets no processing of its own
                         // in this pass.
                         i++;
@@ -334,7 +333,7 @@ namespace lib.span.SpanInfo {
                     // Only the spread charge keyed "C" gets inter-exchange details; in the
                     // arranged pair index 1 supplies the long side and index 0 the short side.
                     if (l_SpreadKey[j] == "C") {
-                        String l_sKey_SC = (String)l_SpreadKey[j];
+                        String l_sKey_SC = l_SpreadKey[j];
                         CommodityData[] l_ArrangedCmmTypeAndPeriod = l_CmmCache.getArrangedCmm(l_sKey_SC);
 
                         // Both legs must be present; when either is null the spread charge is left
