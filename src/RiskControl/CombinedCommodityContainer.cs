@@ -95,7 +95,7 @@ namespace lib.span.RiskControl {
 
         public decimal[] ConsumedDeltaCr;
 
-        // waiting factor price range
+        // weighted futures price risk
 
         public decimal[] WFPR;
 
