@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using lib.span.RiskControl;
+using lib.span.SpanInfo;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -49,7 +50,7 @@ namespace lib.span.Tests {
         public static int Load(RiskController iRisk, object[][] iCredits, double iMultiplier, params object[][] iSeries) {
             string l_Columns = "EXCHANGE PRODUCT_ID COMMODITY COMB_COMMOD CLASS_TYPE CONTRACT_PERIOD CCY OPTION_STYLE PRICE COMPOSITE_DELTA DELTA_SCALING PRICE_SCAN_RANGE SOM_RATE INIT_MAINT_RATIO SPOT_RATE";
             string l_CreditColumns = "GROUP_CODE EXCHANGE PRIORITY CREDIT_RATE METHOD TARGET_COMB_COMMOD";
-            for (int n = 1; n <= 16; n++) {
+            for (int n = 1; n <= SpanInfoController.ScanRiskArrayNum; n++) {
                 l_Columns += " RISK_" + n;
                 l_CreditColumns += n > 4 ? "" : string.Format(" LEG{0}_EXCHANGE LEG{0}_COMB_COMMOD LEG{0}_RATIO LEG{0}_SIDE", n);
             }
