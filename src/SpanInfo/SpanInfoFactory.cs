@@ -347,11 +347,11 @@ namespace lib.span.SpanInfo {
 
                 // Option keys are expected in dash-separated form, with the strike as the fourth
                 // field.
-                String[] l_KeyCombind = l_key.Split('-');
+                String[] l_KeyFields = l_key.Split('-');
                 // A strike already set is kept, and keys with fewer than four fields leave it
                 // empty.
-                if (l_CmmCache.ClassType == "OPT" && l_CmmCache.OptionStrikePrice.Length == 0 && l_KeyCombind.Length >= 4) {
-                    l_CmmCache.setOptionStrikePrice(l_KeyCombind[3]);
+                if (l_CmmCache.ClassType == "OPT" && l_CmmCache.OptionStrikePrice.Length == 0 && l_KeyFields.Length >= 4) {
+                    l_CmmCache.setOptionStrikePrice(l_KeyFields[3]);
                 }
 
                 // Commodities with no entry in the product code map use their own commodity code
