@@ -473,10 +473,10 @@ namespace lib.span.SpanInfo
             }
         }
 
-        public void FenmezoConstructInterCommodSprdCredit(DataTable a_intercom_sprd_crdit)
+        public void FenmezoConstructInterCommodSprdCredit(DataTable a_intercom_sprd_credit)
         {
             SortedList<string, InterCommodSpreadCredits> l_Credits = new();
-            foreach (DataRow l_Row in a_intercom_sprd_crdit.Rows)
+            foreach (DataRow l_Row in a_intercom_sprd_credit.Rows)
             {
                 InterCommodSpreadCredits l_Credit = new InterCommodSpreadCredits { Priority = (int)RowNumber(l_Row, "PRIORITY"), CreditRate = RowNumber(l_Row, "CREDIT_RATE"),
                     MethodCode = RowText(l_Row, "METHOD").PadLeft(2, '0'), TargetCombCommod = RowText(l_Row, "TARGET_COMB_COMMOD") };
